@@ -1,0 +1,8 @@
+namespace Tetrangle
+{
+    enum ObjectType
+    {
+        Player,
+        Point
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Tetrangle
+{
+    public enum ParticleType
+    {
+        Circle,
+        Random
+    }
+}

@@ -1,0 +1,24 @@
+#region Using Statements
+#endregion
+
+namespace Tetrangle
+{
+#if WINDOWS || LINUX
+    /// <summary>
+    /// The main class.
+    /// </summary>
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        static void Main( string[] args )
+        {
+            using ( Game1 game = new Game1() )
+            {
+                game.Run();
+            }
+        }
+    }
+#endif
+}
