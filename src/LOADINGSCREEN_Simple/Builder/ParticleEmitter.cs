@@ -32,7 +32,7 @@ namespace Tetrangle
                 angle = _rand.Next(0, angleRange);
                 switch (type)
                 {
-                    case ParticleType.Explosion:
+                    case ParticleType.Circle:
                         speed = new Vector2(maxSpeed, maxSpeed);
                         break;
                     case ParticleType.Random:

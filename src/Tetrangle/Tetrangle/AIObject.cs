@@ -3,7 +3,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -60,6 +59,33 @@ namespace Tetrangle
         protected float m_LineLength;
 
         protected float m_LastMoved;
+
+        // AIObjectのコンストラクタ
+        public AIObject(
+            Texture2D tex,
+            Vector2 pos,
+            float scale,
+            float rotation,
+            Color colour,
+            float layer,
+            int index,
+            Color pointColour
+        )
+            : base( tex, pos, scale, rotation, colour, layer, Vector2.Zero, index, pointColour )
+        {
+            // パターンの名前の順に曲がる
+            m_NextDirs = new Directions[,]
+            {
+                { Directions.Up, Directions.Right, Directions.Down, Directions.Left },     // URDL
+                { Directions.Up, Directions.Left, Directions.Down, Directions.Right },     // ULDR
+                { Directions.Right, Directions.Up, Directions.Left, Directions.Down },     // RULD
+                { Directions.Right, Directions.Down, Directions.Left, Directions.Up },     // RDLU
+                { Directions.Down, Directions.Right, Directions.Up, Directions.Left },     // DRUL
+                { Directions.Down, Directions.Left, Directions.Up, Directions.Right },     // DLUR
+                { Directions.Left, Directions.Up, Directions.Right, Directions.Down },     // LURD
+                { Directions.Left, Directions.Down, Directions.Right, Directions.Up }      // LDRU
+            };
+        }
 
         // ターンポイントのクリア
         public override void ClearTurns()

@@ -4,10 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using System.Collections.Generic;
 
 namespace Tetrangle
@@ -276,6 +273,7 @@ namespace Tetrangle
 
             Indexs.Clear();
 
+            GameInfo.ResetGame();
             manager.ChangeState(GameStates.Play);
             GameState g = manager.GetState(GameStates.Play);
             (g as PlayState).Initialize();
