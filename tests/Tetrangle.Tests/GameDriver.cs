@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -61,6 +62,9 @@ namespace Tetrangle.Tests
         {
             m_Keys.Clear();
             Game.Dispose();
+            // MonoGame closes OpenAL with its game but still takes it for open: let the next game open it again
+            FieldInfo soundState = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
+            soundState.SetValue(null, Enum.ToObject(soundState.FieldType, 0));
         }
 
         public GameStateManager Manager
@@ -110,6 +114,14 @@ namespace Tetrangle.Tests
             m_Keys.Add(key);
             try { RunUntil(until, maxFrames); }
             finally { m_Keys.Remove(key); }
+            Frames(1);
+        }
+
+        public void Hold(Keys key, int frames)
+        {
+            m_Keys.Add(key);
+            Frames(frames);
+            m_Keys.Remove(key);
             Frames(1);
         }
 
