@@ -181,5 +181,33 @@ namespace Tetrangle.Tests
                 Assert.Empty(Blocks(0));
             });
         }
+
+        [Fact]
+        public void AColumnReachingTheTopEndsTheGameWithTheTopBonusThenShowsTheTable()
+        {
+            GameDriver.Play(d =>
+            {
+                PlayState play = d.StartMatch(2, 0);
+
+                // blocks as wide as the column, as cuts of 260 x 300 px drop them
+                for (int i = 0; i < 5 && !GameDriver.Get<bool>(play, "m_GameOver"); i++)
+                {
+                    HudManager.GetInstance().AddBlock(0, PlayerIndex.One, 1, Vector2.Zero, new Vector2(260, 300), 0.5f, false);
+                    d.RunUntil(() => Blocks(0)[Blocks(0).Count - 1].m_IsDead || GameDriver.Get<bool>(play, "m_GameOver"));
+                }
+
+                Assert.True(GameDriver.Get<bool>(play, "m_GameOver"));
+                Assert.False(GameDriver.Get<bool>(play, "m_TimeUp"));
+                Assert.True(Blocks(0)[Blocks(0).Count - 1].m_TexRect.Top < 0);
+                Assert.Equal(HudManager._TOP_BONUS, GameInfo.GetBonusScore(0));
+
+                d.RunUntil(() => d.State == GameStates.GameOver, 180);
+                GameOverState over = d.Screen<GameOverState>(GameStates.GameOver);
+                int volume = HudManager.GetInstance().m_ProgressRegions[0].CheckVolume();
+                Assert.Equal(volume, GameInfo.GetScore(0));
+                Assert.Equal(new[] { 0, 1 }, GameDriver.Get<int[]>(over, "m_Index"));
+                Assert.Equal(new[] { volume + HudManager._TOP_BONUS, 0 }, GameDriver.Get<int[]>(over, "m_Scores"));
+            });
+        }
     }
 }
