@@ -179,6 +179,7 @@ namespace Tetrangle
                     break;
 
                 case 1: //Tutorial
+                    GameInfo.ResetGame();
                     GameInfo.SetNumberOfPlayers(2, 0);
                     GameInfo.ActiveControllers.Add(PlayerIndex.One);
                     manager.ChangeState(GameStates.Tutorial);
