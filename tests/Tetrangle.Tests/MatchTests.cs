@@ -14,7 +14,7 @@ namespace Tetrangle.Tests
         }
 
         // The grid point under a position, found as PlayState.UpdatePlayers finds it
-        static Point PointAt(PlayState play, float x, float y)
+        internal static Point PointAt(PlayState play, float x, float y)
         {
             int maxLength = play.gameArea.Width / PlayState._CELL_SIZE;
             int index = (int)(x - play.gameArea.X) / PlayState._CELL_SIZE;

@@ -37,11 +37,7 @@ namespace Tetrangle.Tests
                 Assert.Equal(3, HudManager.GetInstance().m_ProgressRegions[0].m_Blocks.Count);
                 Assert.Single(HudManager.GetInstance().m_ProgressRegions[1].m_Blocks);
                 Assert.True(GameInfo.GetBonusScore(0) + GameInfo.GetBonusScore(1) > 0);
-                List<Point> points = GameDriver.Get<List<Point>>(tutorial, "m_Points");
-                int maxLength = tutorial.gameArea.Width / PlayState._CELL_SIZE;
-                int under = (int)(players[1].m_Position.X - tutorial.gameArea.X) / PlayState._CELL_SIZE
-                    + (int)((players[1].m_Position.Y - tutorial.gameArea.Y) / PlayState._CELL_SIZE) * maxLength;
-                Assert.True(points[under].completeShape);
+                Assert.True(MatchTests.PointAt(tutorial, players[1].m_Position.X, players[1].m_Position.Y).completeShape);
             });
         }
     }
