@@ -163,6 +163,20 @@ namespace Tetrangle.Tests
         }
 
         [Fact]
+        public void EachPowerUpReportsItsOwnIndexWhenACutTakesItIn()
+        {
+            GameDriver.Play(d =>
+            {
+                PowerUpObject first = new PowerUpObject(TextureManager.m_Arrow, new Vector2(100, 100), 1, 0, Color.White, 0, 1);
+                PowerUpObject second = new PowerUpObject(TextureManager.m_Arrow, new Vector2(300, 100), 1, 0, Color.White, 0, 2);
+
+                Assert.Equal(1, first.CheckPowerUp(new Vector2(90, 90), new Vector2(140, 140)));
+                Assert.Equal(2, second.CheckPowerUp(new Vector2(290, 90), new Vector2(340, 140)));
+                Assert.Equal(-1, second.CheckPowerUp(new Vector2(90, 90), new Vector2(140, 140)));
+            });
+        }
+
+        [Fact]
         public void CpuPlayersDrawTrailsAndCutByThemselves()
         {
             GameDriver.Play(d =>

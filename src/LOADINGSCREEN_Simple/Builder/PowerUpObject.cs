@@ -7,7 +7,7 @@ namespace Tetrangle
 {
     class PowerUpObject : GameObject
     {
-        public static int m_index;
+        public int m_index;
         public PowerUpObject(Texture2D tex, Vector2 pos, float scale, float rotation,
                              Color colour, float layer, int index) : base(tex, pos, scale, rotation, colour,
                              layer)
