@@ -80,6 +80,36 @@ namespace Tetrangle.Tests
             });
         }
 
+        // One pad's button pressed for one update of the join screen (no pad is plugged in here)
+        static void PadPress(MenuState menu, PlayerIndex pad, Buttons button)
+        {
+            InputManager.m_PadState[(int)pad] = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(button), new GamePadDPad());
+            menu.UpdateController(0);
+            InputManager.m_PadState[(int)pad] = new GamePadState();
+        }
+
+        [Fact]
+        public void APadThatLeavesTheJoinScreenFreesItsSeatForTheNextPad()
+        {
+            GameDriver.Play(d =>
+            {
+                d.Press(Keys.Enter, Keys.Enter, Keys.Right, Keys.Right, Keys.Enter, Keys.Enter, Keys.Enter);
+                MenuState menu = d.Screen<MenuState>(GameStates.Menu);
+                PadPress(menu, PlayerIndex.Two, Buttons.Start);
+                PadPress(menu, PlayerIndex.Three, Buttons.Start);
+                PadPress(menu, PlayerIndex.Two, Buttons.B);
+                PadPress(menu, PlayerIndex.Four, Buttons.Start);
+                Assert.Equal("Ready Ready Ready Closed", string.Join(" ", GameDriver.Get<System.Array>(menu, "stages").Cast<object>()));
+
+                d.Press(Keys.Enter);
+
+                Assert.Equal(GameStates.Play, d.State);
+                PlayerObject[] players = GameDriver.Get<PlayerObject[]>(d.Screen<PlayState>(GameStates.Play), "m_Players");
+                Assert.Equal(PlayerIndex.Three, players[1].m_Controller);
+                Assert.Equal(PlayerIndex.Four, players[2].m_Controller);
+            });
+        }
+
         static void WaitForPauseMenu(GameDriver d)
         {
             d.RunUntil(() => d.State == GameStates.Pause && !GameDriver.Get<bool>(d.Screen<PauseState>(GameStates.Pause), "m_entering"));

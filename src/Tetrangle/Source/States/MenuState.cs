@@ -350,7 +350,7 @@ namespace Tetrangle
                         if (containt)
                         {
                             Indexs.RemoveAt(num);
-                            stages[num] = Stages.Open;
+                            stages[Indexs.Count] = Stages.Open;
                         }
                     }
                 }
