@@ -64,11 +64,12 @@ namespace Tetrangle
         {
             m_Texture = tex;
             m_Position = pos;
-            m_Origin = new Vector2( tex.Width * 0.5f, tex.Height * 0.5f );
+            m_Origin = origin;
             m_Scale = scale;
             m_Rotation = rotation;
             m_Colour = colour;
             m_IsDead = false;
+            m_Layer = layer;
         }
 
         public virtual void Update( float delta ) { }
