@@ -12,6 +12,11 @@ namespace Tetrangle.Tests
             return GameDriver.Get<object>(d.Screen<MenuState>(GameStates.Menu), "state").ToString();
         }
 
+        static string Seats(GameDriver d)
+        {
+            return string.Join(" ", GameDriver.Get<System.Array>(d.Screen<MenuState>(GameStates.Menu), "stages").Cast<object>());
+        }
+
         static MenuObject MainMenu(GameDriver d)
         {
             return GameDriver.Get<MenuObject>(d.Screen<MenuState>(GameStates.Menu), "menu");
@@ -62,7 +67,7 @@ namespace Tetrangle.Tests
             {
                 d.Press(Keys.Enter, Keys.Enter, Keys.Right, Keys.Enter, Keys.Right, Keys.Enter, Keys.Right, Keys.Enter);
                 Assert.Equal("Controller", MenuScreen(d));
-                Assert.Equal("Ready Ready AI Closed", string.Join(" ", GameDriver.Get<System.Array>(d.Screen<MenuState>(GameStates.Menu), "stages").Cast<object>()));
+                Assert.Equal("Ready Ready AI Closed", Seats(d));
                 GameInfo.SetScore(0, 70);
                 GameInfo.AddBonusScore(0, 50);
 
@@ -99,7 +104,7 @@ namespace Tetrangle.Tests
                 PadPress(menu, PlayerIndex.Three, Buttons.Start);
                 PadPress(menu, PlayerIndex.Two, Buttons.B);
                 PadPress(menu, PlayerIndex.Four, Buttons.Start);
-                Assert.Equal("Ready Ready Ready Closed", string.Join(" ", GameDriver.Get<System.Array>(menu, "stages").Cast<object>()));
+                Assert.Equal("Ready Ready Ready Closed", Seats(d));
 
                 d.Press(Keys.Enter);
 
