@@ -21,7 +21,7 @@ namespace Tetrangle
             _particles.Clear();
         }
 
-        public void Emmit(ParticleType type, Texture2D tex, Vector2 pos, int angleRange, float scale,
+        public void Emit(ParticleType type, Texture2D tex, Vector2 pos, int angleRange, float scale,
                           float shrinkRate, float duration, float alphaDecrease, int amount, int maxSpeed, Color colour)
         {
             Particle newParticle;

@@ -23,7 +23,7 @@ namespace Tetrangle
         public override void Initialize()
         {
 			GameInfo.NumberOfPlayers = 2;
-			GameInfo.TimeLimite = 9999.0f;
+			GameInfo.TimeLimit = 9999.0f;
 			mode = 2;
 			base.Initialize();
 

@@ -44,7 +44,7 @@ namespace Tetrangle
         protected override void Initialize()
         {            
             RandomManager.Initialize();
-            GameInfo.Assemlbe();
+            GameInfo.Initialize();
             GameInfo.SetNumberOfPlayers(2, 0);
 
             ViewportRect = GetTitleSafeArea(this.GraphicsDevice, 0.85f);

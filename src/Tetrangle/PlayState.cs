@@ -116,7 +116,7 @@ namespace Tetrangle
             m_Hud = HudManager.GetInstance();
             m_Hud.Restart(gameArea);
 
-            m_TimeLimit = GameInfo.TimeLimite;
+            m_TimeLimit = GameInfo.TimeLimit;
             m_TimeUpCounter = 0f;
             m_TimeUp = false;
             m_GameOver = false;
@@ -432,7 +432,7 @@ namespace Tetrangle
                 // Check Progress Bar for collision
                 if (m_Hud.m_ProgressRegions[i].m_HasCollided == true)
                 {
-                    m_Particles.Emmit(ParticleType.Random, TextureManager.m_Particle2, m_Hud.m_ProgressRegions[i].m_CollisionPos,
+                    m_Particles.Emit(ParticleType.Random, TextureManager.m_Particle2, m_Hud.m_ProgressRegions[i].m_CollisionPos,
                         360, .3f, 0.0025f, 2f, 1f, 60, 200, Color.Yellow);
 
                     m_Hud.m_ProgressRegions[i].m_HasCollided = false;
@@ -656,7 +656,7 @@ namespace Tetrangle
             #region Effect
             if (didComplete)
             {
-                m_Particles.Emmit(ParticleType.Circle, TextureManager.m_Particle, point4, 360, 1f, delta,
+                m_Particles.Emit(ParticleType.Circle, TextureManager.m_Particle, point4, 360, 1f, delta,
                     2f, 1f, 80, 60, Color.White);
                 SoundManager.PlayEffect(SoundState.CompleteShape);
                 m_Transparents[index] = true;

@@ -75,7 +75,7 @@ namespace Tetrangle.Tests
 
                 Assert.Equal(GameStates.Play, d.State);
                 Assert.Equal(3, GameInfo.NumberOfPlayers);
-                Assert.Equal(60f, GameInfo.TimeLimite);
+                Assert.Equal(60f, GameInfo.TimeLimit);
                 PlayerObject[] players = GameDriver.Get<PlayerObject[]>(d.Screen<PlayState>(GameStates.Play), "m_Players");
                 Assert.Equal(3, players.Length);
                 Assert.IsNotType<AIObject>(players[1]);

@@ -96,7 +96,7 @@ namespace Tetrangle
         }
 
         // 向いてる方向が変わったか確認、ターン座標を記録
-        public override void CheckDirectionChenge()
+        public override void CheckDirectionChange()
         {
             if ( m_PrevDirection != m_Direction && m_Velocity != Vector2.Zero )
             {

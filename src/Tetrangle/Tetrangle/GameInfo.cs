@@ -24,11 +24,11 @@ namespace Tetrangle
         public static int[] BonusScore;
         public static int EndScore;
 
-        public static float TimeLimite;
+        public static float TimeLimit;
 
-        public static void Assemlbe()
+        public static void Initialize()
         {
-            TimeLimite = 500;
+            TimeLimit = 500;
 
             NumberOfPlayers = 0;
             NumberOfAI = 0;
@@ -49,11 +49,11 @@ namespace Tetrangle
             };
         }
 
-        public static void SetNumberOfPlayers( int numOfPlauyers, int numOfAI )
+        public static void SetNumberOfPlayers( int numOfPlayers, int numOfAI )
         {
-            NumberOfHumans = numOfPlauyers;
+            NumberOfHumans = numOfPlayers;
             NumberOfAI = numOfAI;
-            NumberOfPlayers = numOfPlauyers + numOfAI;
+            NumberOfPlayers = numOfPlayers + numOfAI;
         }
 
         public static PlayerIndex GetActiveController( int index )

@@ -79,7 +79,7 @@ namespace Tetrangle
             }
             if (((InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.Start) || InputManager.IsPressed(Keys.Enter)) && (this.m_State == States.Time)))
             {
-                GameInfo.TimeLimite = m_Times[m_PointerB];
+                GameInfo.TimeLimit = m_Times[m_PointerB];
                 return this.m_Pointer;
             }
             else if(((InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.Start)  || InputManager.IsPressed(Keys.Enter))))

@@ -124,7 +124,7 @@ namespace Tetrangle
                 m_Velocity.Y = 0;
             }
 
-            CheckDirectionChenge();
+            CheckDirectionChange();
 
             //　前の座標だよ
             m_PrevPosition = m_Position;
@@ -145,7 +145,7 @@ namespace Tetrangle
         }
 
         // 向いてる方向が変わったか確認、ターン座標を記録
-        public virtual void CheckDirectionChenge()
+        public virtual void CheckDirectionChange()
         {
             if ( m_PrevDirection != m_Direction )
             {
