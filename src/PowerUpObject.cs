@@ -17,13 +17,13 @@ namespace Tetrangle
 
         public int CheckPowerUp(Vector2 topLeft, Vector2 bottomRight)
         {
-            Rectangle tempmagic = new Rectangle((int)System.Math.Round(topLeft.X), (int)System.Math.Round(topLeft.Y),
+            Rectangle cutRect = new Rectangle((int)System.Math.Round(topLeft.X), (int)System.Math.Round(topLeft.Y),
                                             (int)(System.Math.Round(bottomRight.X) - System.Math.Round(topLeft.X)),
                                             (int)(System.Math.Round(bottomRight.Y) - System.Math.Round(topLeft.Y)));
-            Rectangle rectbob = new Rectangle((int)System.Math.Round(m_Position.X), (int)System.Math.Round(m_Position.Y),
+            Rectangle powerUpRect = new Rectangle((int)System.Math.Round(m_Position.X), (int)System.Math.Round(m_Position.Y),
                                             (int)System.Math.Round((decimal)m_Texture.Width), (int)System.Math.Round((decimal)m_Texture.Height));
 
-            if (tempmagic.Contains(rectbob))
+            if (cutRect.Contains(powerUpRect))
             {
                 return m_index;
             }

@@ -85,17 +85,17 @@ namespace Tetrangle
 
         public void AddBlock(int texID, Vector2 leftTop, Vector2 rightBottom)
          {
-            Rectangle _rTemp = new Rectangle((int)m_ArrowPos.X, m_StartY,
+            Rectangle blockRect = new Rectangle((int)m_ArrowPos.X, m_StartY,
                              (int)((rightBottom.X - leftTop.X) * m_BlockScale),
                              (int)((rightBottom.Y - leftTop.Y) * m_BlockScale));
-            Texture2D _tTemp = TextureManager.m_Blocks[RandomManager.GetInt(0, 5)];
+            Texture2D blockTexture = TextureManager.m_Blocks[RandomManager.GetInt(0, 5)];
             // Check for collisions with bottom
-            if (m_Blocks.Count > 0 && m_Blocks[m_Blocks.Count - 1].m_TexRect.Top <= _rTemp.Bottom)
+            if (m_Blocks.Count > 0 && m_Blocks[m_Blocks.Count - 1].m_TexRect.Top <= blockRect.Bottom)
             {
-                _rTemp.Y = m_Blocks[m_Blocks.Count - 1].m_TexRect.Top - _rTemp.Height - 5;
+                blockRect.Y = m_Blocks[m_Blocks.Count - 1].m_TexRect.Top - blockRect.Height - 5;
             }
              // Insert it to the list
-            HudObject _hTemp = new HudObject(_tTemp, Vector2.Zero, 1, 0, Color.White, 0, _rTemp);
+            HudObject _hTemp = new HudObject(blockTexture, Vector2.Zero, 1, 0, Color.White, 0, blockRect);
             m_Blocks.Add(_hTemp);
             return;
         }
@@ -249,12 +249,12 @@ namespace Tetrangle
 
         public override void Draw(SpriteBatch sp)
         {
-            Rectangle _rArrow = new Rectangle((int)m_ArrowPos.X, (int)m_ArrowPos.Y + m_ArrowWidth,
+            Rectangle arrowRect = new Rectangle((int)m_ArrowPos.X, (int)m_ArrowPos.Y + m_ArrowWidth,
                                                 m_ArrowWidth, 45);
             // Draw the Bound first
             sp.Draw(m_Texture, m_Bound, null, Color.White, m_Rotation, Vector2.Zero, SpriteEffects.None, m_Layer);
             // Draw the arrow
-            sp.Draw(TextureManager.m_Arrow, _rArrow, null, Color.White,
+            sp.Draw(TextureManager.m_Arrow, arrowRect, null, Color.White,
                 MathHelper.ToRadians(m_ArrowAngle),
                  new Vector2(TextureManager.m_Arrow.Width * 0.5f, TextureManager.m_Arrow.Height * 0.5f),
                  SpriteEffects.None, 0.1f);

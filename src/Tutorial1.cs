@@ -195,13 +195,13 @@ namespace Tetrangle
                     m_DrawArrow = !m_DrawArrow;
                 }
 
-                int senA = 5;
+                int lastMessage = 5;
 
                 m_PauseGame = true;
 
                 UpdateText(delta);
 
-                if (m_TextEnd && m_MesIndex < senA)
+                if (m_TextEnd && m_MesIndex < lastMessage)
                 {
                     if (AWasPressed())
                     {
@@ -210,7 +210,7 @@ namespace Tetrangle
                         m_Text = m_Messages[m_MesIndex];
                     }
                 }
-                else if (m_TextEnd && m_MesIndex >= senA)
+                else if (m_TextEnd && m_MesIndex >= lastMessage)
                 {
                     if (AWasPressed())
                     {
@@ -248,13 +248,13 @@ namespace Tetrangle
 
         public void UpdateWrongExp(float delta)
         {
-            int senA = 4;
+            int lastMessage = 4;
 
             m_PauseGame = true;
 
             UpdateText(delta);
 
-            if (m_TextEnd && m_MesIndex < senA)
+            if (m_TextEnd && m_MesIndex < lastMessage)
             {
                 if (AWasPressed())
                 {
@@ -263,7 +263,7 @@ namespace Tetrangle
                     m_Text = m_Messages[m_MesIndex];
                 }
             }
-            else if (m_TextEnd && m_MesIndex >= senA)
+            else if (m_TextEnd && m_MesIndex >= lastMessage)
             {
                 if (AWasPressed())
                 {
@@ -378,13 +378,13 @@ namespace Tetrangle
                 return;
             }
 
-            int senA = m_Messages.Length - 2;
+            int lastMessage = m_Messages.Length - 2;
 
             m_PauseGame = true;
 
             UpdateText(delta);
 
-            if (m_TextEnd && m_MesIndex < senA)
+            if (m_TextEnd && m_MesIndex < lastMessage)
             {
                 if (AWasPressed())
                 {
@@ -393,7 +393,7 @@ namespace Tetrangle
                     m_Text = m_Messages[m_MesIndex];
                 }
             }
-            else if (m_TextEnd && m_MesIndex >= senA)
+            else if (m_TextEnd && m_MesIndex >= lastMessage)
             {
                 if (AWasPressed())
                 {

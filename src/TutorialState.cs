@@ -24,7 +24,7 @@ namespace Tetrangle
         {
 			GameInfo.NumberOfPlayers = 2;
 			GameInfo.TimeLimit = 9999.0f;
-			mode = 2;
+			m_NumPlayers = 2;
 			base.Initialize();
 
             m_CountDown = false;
@@ -41,7 +41,7 @@ namespace Tetrangle
         #region Clean Up
         public override void ShutDown()
         {
-            for (int i = 0; i < mode; ++i)
+            for (int i = 0; i < m_NumPlayers; ++i)
             {
                 m_Players[i] = null;
                 m_PointsUsed[i].Clear();
@@ -83,8 +83,8 @@ namespace Tetrangle
         #region Helper Functions
         public void ClearField()
         {
-            int maxHeight = m_Points.Count;
-            for (int i = 0; i < maxHeight; ++i)
+            int numPoints = m_Points.Count;
+            for (int i = 0; i < numPoints; ++i)
             {
                 m_Points[i].Reset();
             }

@@ -41,7 +41,7 @@ namespace Tetrangle
         protected Random randomNumber;
         protected ParticleEmitter m_Particles;
 
-        protected int mode;
+        protected int m_NumPlayers;
         protected bool m_CountDown;
         protected float m_countDownTimer;
         #endregion
@@ -56,15 +56,15 @@ namespace Tetrangle
 
         public override void Initialize()
         {
-            mode = GameInfo.NumberOfPlayers;
+            m_NumPlayers = GameInfo.NumberOfPlayers;
             m_Particles.Clear();
-            m_PointsUsed = new List<int>[mode];
-            m_Players = new PlayerObject[mode];
+            m_PointsUsed = new List<int>[m_NumPlayers];
+            m_Players = new PlayerObject[m_NumPlayers];
             m_Timers = new float[4];
             m_Transparents = new bool[4];
             m_DoDraw = new bool[4] { true, true, true, true };
 
-            for (int i = 0; i < mode; ++i)
+            for (int i = 0; i < m_NumPlayers; ++i)
             {
                 float pos = _CELL_SIZE * (i * 2) + _CELL_SIZE + Game1.ViewportRect.X;
                 if (i >= GameInfo.NumberOfHumans && GameInfo.NumberOfAI > 0)
@@ -134,9 +134,9 @@ namespace Tetrangle
         #endregion
 
         #region Check Rectangles
-        public bool CheckRectangleCW(Vector2 Pp1, Vector2 Pp2, Vector2 Pp3, Vector2 Pp4)
+        public bool CheckRectangleCW(Vector2 p1, Vector2 p2, Vector2 p3, Vector2 p4)
         {
-            if(Pp1.Y == Pp4.Y && Pp4.X == Pp3.X && Pp3.Y == Pp2.Y && Pp2.X == Pp1.X)
+            if(p1.Y == p4.Y && p4.X == p3.X && p3.Y == p2.Y && p2.X == p1.X)
             {
                 return true;
             }
@@ -144,9 +144,9 @@ namespace Tetrangle
             return false;
         }
 
-        public bool CheckRectangleCCW(Vector2 Pp1, Vector2 Pp2, Vector2 Pp3, Vector2 Pp4)
+        public bool CheckRectangleCCW(Vector2 p1, Vector2 p2, Vector2 p3, Vector2 p4)
         {
-            if (Pp1.Y == Pp2.Y && Pp2.X == Pp3.X && Pp3.Y == Pp4.Y && Pp4.X == Pp1.X)
+            if (p1.Y == p2.Y && p2.X == p3.X && p3.Y == p4.Y && p4.X == p1.X)
             {
                 return true;
             }
@@ -221,7 +221,7 @@ namespace Tetrangle
         {
             m_Hud.Draw(this.spriteBatch);
 
-            for (int i = 0; i < mode; ++i)
+            for (int i = 0; i < m_NumPlayers; ++i)
             {
                 m_Players[i].Draw(spriteBatch);
             }
@@ -302,14 +302,14 @@ namespace Tetrangle
             int[] ptIndex = new int[4];
             int maxLength = gameArea.Width / _CELL_SIZE;
 
-            for (int i = 0; i < mode; ++i) // loop through players
+            for (int i = 0; i < m_NumPlayers; ++i) // loop through players
             {
                 // Indices of the other players
-                int ptIndex1 = 0;
-                int ptIndex2 = 0;
-                int ptIndex3 = 0;
+                int otherPlayer1 = 0;
+                int otherPlayer2 = 0;
+                int otherPlayer3 = 0;
 
-                CheckIndex(i, ref ptIndex1, ref ptIndex2, ref ptIndex3);
+                CheckIndex(i, ref otherPlayer1, ref otherPlayer2, ref otherPlayer3);
                 
                 m_Players[i].update(gameArea);
 
@@ -334,27 +334,27 @@ namespace Tetrangle
                     m_Players[i].ClearTurns();
                 }
                 // if blocked by another player's line
-				else if ((m_Points[ptIndex[i]].states[ptIndex1] == 1 || m_Points[ptIndex[i]].states[ptIndex2] == 1 || m_Points[ptIndex[i]].states[ptIndex3] == 1) &&
+				else if ((m_Points[ptIndex[i]].states[otherPlayer1] == 1 || m_Points[ptIndex[i]].states[otherPlayer2] == 1 || m_Points[ptIndex[i]].states[otherPlayer3] == 1) &&
 					m_Points[ptIndex[i]].states[i] == 0)
 				{
                     m_Players[i].m_Position = m_Players[i].m_PrevPosition;
                 }
-				else if (m_Points[ptIndex[i]].states[ptIndex1] == 0 && m_Points[ptIndex[i]].states[ptIndex2] == 0 && 
-					m_Points[ptIndex[i]].states[ptIndex3] == 0 && m_Points[ptIndex[i]].states[i] == 1)
+				else if (m_Points[ptIndex[i]].states[otherPlayer1] == 0 && m_Points[ptIndex[i]].states[otherPlayer2] == 0 && 
+					m_Points[ptIndex[i]].states[otherPlayer3] == 0 && m_Points[ptIndex[i]].states[i] == 1)
 				{ // first draw
 					m_PointsUsed[i].Add(ptIndex[i]);
 					m_Points[ptIndex[i]].lastNums[i] = m_PointsUsed[i].Count;
 				}
 				else if (m_PointsUsed[i].Count != m_Points[ptIndex[i]].lastNums[i]) // same trail
 				{
-					if (m_Points[ptIndex[i]].states[ptIndex1] == 1) // cross other line
+					if (m_Points[ptIndex[i]].states[otherPlayer1] == 1) // cross other line
 					{
                         GameInfo.AddBonusScore(i, m_BonusAmount);
-						m_Players[ptIndex1].ClearTurns();
-						for (int j = 0; j < m_PointsUsed[ptIndex1].Count; ++j)
+						m_Players[otherPlayer1].ClearTurns();
+						for (int j = 0; j < m_PointsUsed[otherPlayer1].Count; ++j)
 						{
-							m_Points[m_PointsUsed[ptIndex1][j]].Reset();
-							if (m_PointsUsed[ptIndex1][j] == ptIndex[i])
+							m_Points[m_PointsUsed[otherPlayer1][j]].Reset();
+							if (m_PointsUsed[otherPlayer1][j] == ptIndex[i])
 							{
 								m_Points[ptIndex[i]].CheckPosition(m_Players[i].m_Position, m_Players[i].m_PrevPosition,
 									m_Players[i].m_Index, m_Players[i].m_PtColour);
@@ -362,16 +362,16 @@ namespace Tetrangle
 								m_Points[ptIndex[i]].lastNums[i] = m_PointsUsed[i].Count;
 							}
 						}
-						m_PointsUsed[ptIndex1].Clear();
+						m_PointsUsed[otherPlayer1].Clear();
 					}
-					else if (m_Points[ptIndex[i]].states[ptIndex2] == 1)
+					else if (m_Points[ptIndex[i]].states[otherPlayer2] == 1)
 					{
                         GameInfo.AddBonusScore(i, m_BonusAmount);
-						m_Players[ptIndex2].ClearTurns();
-						for (int j = 0; j < m_PointsUsed[ptIndex2].Count; ++j)
+						m_Players[otherPlayer2].ClearTurns();
+						for (int j = 0; j < m_PointsUsed[otherPlayer2].Count; ++j)
 						{
-							m_Points[m_PointsUsed[ptIndex2][j]].Reset();
-							if (m_PointsUsed[ptIndex2][j] == ptIndex[i])
+							m_Points[m_PointsUsed[otherPlayer2][j]].Reset();
+							if (m_PointsUsed[otherPlayer2][j] == ptIndex[i])
 							{
 								m_Points[ptIndex[i]].CheckPosition(m_Players[i].m_Position, m_Players[i].m_PrevPosition,
 									m_Players[i].m_Index, m_Players[i].m_PtColour);
@@ -379,16 +379,16 @@ namespace Tetrangle
 								m_Points[ptIndex[i]].lastNums[i] = m_PointsUsed[i].Count;
 							}
 						}
-						m_PointsUsed[ptIndex2].Clear();
+						m_PointsUsed[otherPlayer2].Clear();
 					}
-					else if (m_Points[ptIndex[i]].states[ptIndex3] == 1)
+					else if (m_Points[ptIndex[i]].states[otherPlayer3] == 1)
 					{
                         GameInfo.AddBonusScore(i, m_BonusAmount);
-						m_Players[ptIndex3].ClearTurns();
-						for (int j = 0; j < m_PointsUsed[ptIndex3].Count; ++j)
+						m_Players[otherPlayer3].ClearTurns();
+						for (int j = 0; j < m_PointsUsed[otherPlayer3].Count; ++j)
 						{
-							m_Points[m_PointsUsed[ptIndex3][j]].Reset();
-							if (m_PointsUsed[ptIndex3][j] == ptIndex[i])
+							m_Points[m_PointsUsed[otherPlayer3][j]].Reset();
+							if (m_PointsUsed[otherPlayer3][j] == ptIndex[i])
 							{
 								m_Points[ptIndex[i]].CheckPosition(m_Players[i].m_Position, m_Players[i].m_PrevPosition,
 									m_Players[i].m_Index, m_Players[i].m_PtColour);
@@ -396,7 +396,7 @@ namespace Tetrangle
 								m_Points[ptIndex[i]].lastNums[i] = m_PointsUsed[i].Count;
 							}
 						}
-						m_PointsUsed[ptIndex3].Clear();
+						m_PointsUsed[otherPlayer3].Clear();
 					}
 					else // close the shape
 					{

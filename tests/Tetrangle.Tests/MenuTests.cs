@@ -50,7 +50,7 @@ namespace Tetrangle.Tests
                 d.Press(Keys.Enter, Keys.Enter, Keys.Right, Keys.Enter, Keys.Right, Keys.Right, Keys.Right);
                 PlayerMenu setup = GameDriver.Get<PlayerMenu>(d.Screen<MenuState>(GameStates.Menu), "playerMenu");
                 Assert.Equal(1, setup.m_Pointer);
-                Assert.Equal(2, setup.m_PointerA);
+                Assert.Equal(2, setup.m_AIPointer);
 
                 d.Press(Keys.Space);
                 Assert.Equal("Humans", GameDriver.Get<object>(setup, "m_State").ToString());

@@ -11,8 +11,8 @@ namespace Tetrangle
     {
         public int m_Pointer;
         private States m_State;
-        public int m_PointerA;
-        public int m_PointerB;
+        public int m_AIPointer;
+        public int m_TimePointer;
         public int m_maxButtons;
         private bool humans = true;
 
@@ -25,8 +25,8 @@ namespace Tetrangle
         public PlayerMenu(int maxButtons)
         {
             this.m_Pointer = 0;
-            this.m_PointerA = 0;
-            this.m_PointerB = 0;
+            this.m_AIPointer = 0;
+            this.m_TimePointer = 0;
             this.m_maxButtons = maxButtons;
             this.m_State = States.Humans;
 
@@ -43,14 +43,14 @@ namespace Tetrangle
             switch (this.m_State)
             {
                 case States.Humans:
-                    return this.Control(ref this.m_Pointer, this.m_PointerA);
+                    return this.Control(ref this.m_Pointer, this.m_AIPointer);
 
                 case States.AIs:
-                    this.Control(ref this.m_PointerA, this.m_Pointer);
+                    this.Control(ref this.m_AIPointer, this.m_Pointer);
                     return -1;
 
                 case States.Time:
-                    return this.Control(ref this.m_PointerB, 0);
+                    return this.Control(ref this.m_TimePointer, 0);
             }
             return -1;
         }
@@ -79,7 +79,7 @@ namespace Tetrangle
             }
             if (((InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.Start) || InputManager.IsPressed(Keys.Enter)) && (this.m_State == States.Time)))
             {
-                GameInfo.TimeLimit = m_Times[m_PointerB];
+                GameInfo.TimeLimit = m_Times[m_TimePointer];
                 return this.m_Pointer;
             }
             else if(((InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.Start)  || InputManager.IsPressed(Keys.Enter))))
@@ -157,7 +157,7 @@ namespace Tetrangle
                     break;
             }
 
-            switch (m_PointerA)
+            switch (m_AIPointer)
             {
                 case 0:
                     pos1 = new Vector2(column0X, menuButton3Y);
@@ -192,7 +192,7 @@ namespace Tetrangle
                     break;
             }
 
-            switch (m_PointerB)
+            switch (m_TimePointer)
             {
                 case 0:
                     pos2 = new Vector2(column0X, menuButton4Y);

@@ -37,7 +37,7 @@ namespace Tetrangle
 
         Stages[] stages = new Stages[4];
 
-        List<int> Indexs = new List<int>();
+        List<int> joinedPads = new List<int>();
 
         float m_Timer;      //Used for animation timing
         bool m_DoDraw;      //Used for flashing images
@@ -72,7 +72,7 @@ namespace Tetrangle
             stages[2] = Stages.Open;
             stages[3] = Stages.Open;
 
-            Indexs.Clear();
+            joinedPads.Clear();
         }
 
         /// <summary>
@@ -224,15 +224,15 @@ namespace Tetrangle
             }
             else if (result >= 0 && result <= 3)
             {
-                GameInfo.SetNumberOfPlayers(result + 1, playerMenu.m_PointerA);
+                GameInfo.SetNumberOfPlayers(result + 1, playerMenu.m_AIPointer);
 
-                SetupControllers(result + 1, playerMenu.m_PointerA);
+                SetupControllers(result + 1, playerMenu.m_AIPointer);
             }
         }
 
         public void SetupControllers(int numPlayers, int numOfAI)
         {
-            int numOfAISo = 0;
+            int numOfAIPlaced = 0;
 
             int total = numPlayers + numOfAI;
 
@@ -240,17 +240,17 @@ namespace Tetrangle
             {
                 if (i + 1 > total)
                     stages[i] = Stages.Closed;
-                else if (numOfAISo < numOfAI)
+                else if (numOfAIPlaced < numOfAI)
                 {
                     stages[i] = Stages.AI;
-                    numOfAISo++;
+                    numOfAIPlaced++;
                 }
                 else
                     stages[i] = Stages.Ready;
             }
             stages[0] = Stages.Ready;
 
-            Indexs.Add((int)GameInfo.ActiveControllers[0]);
+            joinedPads.Add((int)GameInfo.ActiveControllers[0]);
 
             state = States.Controller;
 
@@ -264,15 +264,15 @@ namespace Tetrangle
             //PlayerIndex just an enum, so we couldn't add
             //Index's directly into this list, which causes
             //us to add them each manually
-            for (int i = 0; i < Indexs.Count; i++)
-                GameInfo.ActiveControllers.Add((PlayerIndex)Indexs[i]);
+            for (int i = 0; i < joinedPads.Count; i++)
+                GameInfo.ActiveControllers.Add((PlayerIndex)joinedPads[i]);
 
             GameInfo.AddNewPad(PlayerIndex.One);
             GameInfo.AddNewPad(PlayerIndex.Two);
             GameInfo.AddNewPad(PlayerIndex.Three);
             GameInfo.AddNewPad(PlayerIndex.Four);
 
-            Indexs.Clear();
+            joinedPads.Clear();
 
             GameInfo.ResetGame();
             manager.ChangeState(GameStates.Play);
@@ -289,7 +289,7 @@ namespace Tetrangle
             if (stages[0] != Stages.Open && stages[1] != Stages.Open
                 && stages[2] != Stages.Open && stages[3] != Stages.Open)
             {
-                if (InputManager.IsPressed((PlayerIndex)Indexs[0], Buttons.Start)
+                if (InputManager.IsPressed((PlayerIndex)joinedPads[0], Buttons.Start)
                 || InputManager.IsPressed(Keys.Enter))
                 {
                     InitializeGame();
@@ -302,7 +302,7 @@ namespace Tetrangle
                 || InputManager.IsPressed(Keys.B))
             {
                 state = States.Player;
-                Indexs.Clear();
+                joinedPads.Clear();
                 return;
             }
 
@@ -312,45 +312,45 @@ namespace Tetrangle
                 {
                     if (InputManager.IsPressed((PlayerIndex)i, Buttons.Start))
                     {
-                        bool containt = false;
-                        for (int j = 0; j < Indexs.Count; j++)
+                        bool joined = false;
+                        for (int j = 0; j < joinedPads.Count; j++)
                         {
-                            if (i == Indexs[j])
+                            if (i == joinedPads[j])
                             {
-                                containt = true;
+                                joined = true;
                                 break;
                             }
                         }
 
-                        if (containt)
+                        if (joined)
                             continue;
 
-                        if (Indexs.Count >= GameInfo.NumberOfPlayers - GameInfo.NumberOfAI)
+                        if (joinedPads.Count >= GameInfo.NumberOfPlayers - GameInfo.NumberOfAI)
                             return;
 
-                        Indexs.Add(i);
-                        stages[Indexs.Count - 1] = Stages.Ready;
+                        joinedPads.Add(i);
+                        stages[joinedPads.Count - 1] = Stages.Ready;
 
                     }
 
                     if (InputManager.IsPressed((PlayerIndex)i, Buttons.B))
                     {
-                        bool containt = false;
+                        bool joined = false;
                         int num = -1;
-                        for (int j = 0; j < Indexs.Count; j++)
+                        for (int j = 0; j < joinedPads.Count; j++)
                         {
-                            if (i == Indexs[j])
+                            if (i == joinedPads[j])
                             {
-                                containt = true;
+                                joined = true;
                                 num = j;
                                 break;
                             }
                         }
 
-                        if (containt)
+                        if (joined)
                         {
-                            Indexs.RemoveAt(num);
-                            stages[Indexs.Count] = Stages.Open;
+                            joinedPads.RemoveAt(num);
+                            stages[joinedPads.Count] = Stages.Open;
                         }
                     }
                 }
