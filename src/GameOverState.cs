@@ -138,8 +138,7 @@ namespace Tetrangle
                     GameInfo.ResetGame();
 
                     manager.ChangeState(GameStates.Play);
-                    GameState state = manager.GetState(GameStates.Play);
-                    (state as PlayState).Initialize();
+                    manager.GetState(GameStates.Play).Initialize();
                 }
                 else if (m_Pointer == 1)
                 {

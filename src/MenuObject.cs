@@ -65,7 +65,7 @@ namespace Tetrangle
 
         public void draw(SpriteBatch sp, Rectangle viewportRect)
         {
-            Vector2 mid = new Vector2((float)viewportRect.Width * 0.5f, (float)viewportRect.Height * 0.5f); 
+            Vector2 mid = new Vector2(viewportRect.Width * 0.5f, viewportRect.Height * 0.5f); 
             float arrowPosX = 270;
 
             sp.Begin();

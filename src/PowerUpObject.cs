@@ -21,7 +21,7 @@ namespace Tetrangle
                                             (int)(System.Math.Round(bottomRight.X) - System.Math.Round(topLeft.X)),
                                             (int)(System.Math.Round(bottomRight.Y) - System.Math.Round(topLeft.Y)));
             Rectangle powerUpRect = new Rectangle((int)System.Math.Round(m_Position.X), (int)System.Math.Round(m_Position.Y),
-                                            (int)System.Math.Round((decimal)m_Texture.Width), (int)System.Math.Round((decimal)m_Texture.Height));
+                                            m_Texture.Width, m_Texture.Height);
 
             if (cutRect.Contains(powerUpRect))
             {

@@ -95,9 +95,7 @@ namespace Tetrangle
                 blockRect.Y = m_Blocks[m_Blocks.Count - 1].m_TexRect.Top - blockRect.Height - 5;
             }
              // Insert it to the list
-            HudObject _hTemp = new HudObject(blockTexture, Vector2.Zero, 1, 0, Color.White, 0, blockRect);
-            m_Blocks.Add(_hTemp);
-            return;
+            m_Blocks.Add(new HudObject(blockTexture, Vector2.Zero, 1, 0, Color.White, 0, blockRect));
         }
         
         // Check each Hud Object for progress
@@ -164,7 +162,7 @@ namespace Tetrangle
 
             if (m_IsChanged)
             {
-                m_ScaleTimer += (float)delta;
+                m_ScaleTimer += delta;
                 if (m_ScaleTimer >= m_EndTime)
                 {
                     m_ScaleTimer = 0;
@@ -202,7 +200,7 @@ namespace Tetrangle
                         }
                         else
                         {
-                            xTemp = m_Blocks[i].m_TexRect.X + (float)m_Blocks[i].m_TexRect.Width * 0.5f;
+                            xTemp = m_Blocks[i].m_TexRect.X + m_Blocks[i].m_TexRect.Width * 0.5f;
 
                         }
                         m_CollisionPos = new Vector2(xTemp, blockBot);
@@ -227,7 +225,7 @@ namespace Tetrangle
                                 }
                                 else
                                 {
-                                    xTemp = m_Blocks[i].m_TexRect.X + (float)m_Blocks[i].m_TexRect.Width * 0.5f;
+                                    xTemp = m_Blocks[i].m_TexRect.X + m_Blocks[i].m_TexRect.Width * 0.5f;
                                 }
                                 // Kabooom Center
                                 m_CollisionPos = new Vector2(xTemp, blockBot);
@@ -261,12 +259,11 @@ namespace Tetrangle
             // Draw score
             int playerScore = CheckVolume() + GameInfo.GetBonusScore((int)m_Owner);
 
-            float temp = 1.0f;
             string s = "  P" + ((int)m_Owner + 1) + " : " + playerScore;
             sp.DrawString(TextureManager.m_SmallFont, s,
                             m_Position,
                             GameInfo.PlayerColours[(int)m_Owner],
-                            0, Vector2.Zero, temp, SpriteEffects.None, 0);
+                            0, Vector2.Zero, 1.0f, SpriteEffects.None, 0);
 
             // Draw the blocks
             for (int i = 0; i < m_Blocks.Count; i++)

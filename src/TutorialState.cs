@@ -5,8 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using Buttons = Microsoft.Xna.Framework.Input.Buttons;
-
 namespace Tetrangle
 {
     class TutorialState : PlayState

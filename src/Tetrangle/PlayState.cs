@@ -89,8 +89,8 @@ namespace Tetrangle
 
             m_Points.Clear();
 
-            int xNum = _CELL_SIZE / _CELL_SIZE;
-            int yNum = _CELL_SIZE / _CELL_SIZE;
+            int xNum = 1;
+            int yNum = 1;
             int maxLength = gameArea.Width / _CELL_SIZE;
             int maxHeight = gameArea.Height / _CELL_SIZE;
 
@@ -323,7 +323,7 @@ namespace Tetrangle
                 }
 
                 ptIndex[i] = (int)(m_Players[i].m_Position.X - gameArea.X) / _CELL_SIZE;
-				ptIndex[i] += (int)((m_Players[i].m_Position.Y - gameArea.Y) / (float)_CELL_SIZE) * maxLength;
+				ptIndex[i] += (int)((m_Players[i].m_Position.Y - gameArea.Y) / _CELL_SIZE) * maxLength;
 				m_Points[ptIndex[i]].CheckPosition(m_Players[i].m_Position, m_Players[i].m_PrevPosition,
 					m_Players[i].m_Index, m_Players[i].m_PtColour); // determine if point is on line
 
@@ -472,8 +472,8 @@ namespace Tetrangle
                     {
                         m_Hud.AddBlock(pl.m_Index - 1, pl.m_Controller, 1, point3, point, scale, !m_IsAI[index]);
 
-                        start = (int)((point3.X - gameArea.X)  / (float)_CELL_SIZE);
-                        start += (int)((point3.Y - gameArea.Y) / (float)_CELL_SIZE) * maxLength;
+                        start = (int)((point3.X - gameArea.X)  / _CELL_SIZE);
+                        start += (int)((point3.Y - gameArea.Y) / _CELL_SIZE) * maxLength;
                         didComplete = true;
                     }
                 }
@@ -484,8 +484,8 @@ namespace Tetrangle
                     {
                         m_Hud.AddBlock(pl.m_Index - 1, pl.m_Controller, 1, point4, point2, scale, !m_IsAI[index]);
 
-                        start = (int)((point4.X - gameArea.X) / (float)_CELL_SIZE);
-                        start += (int)((point4.Y - gameArea.Y) / (float)_CELL_SIZE) * maxLength;
+                        start = (int)((point4.X - gameArea.X) / _CELL_SIZE);
+                        start += (int)((point4.Y - gameArea.Y) / _CELL_SIZE) * maxLength;
                         didComplete = true;
                     }
                 }
@@ -519,8 +519,8 @@ namespace Tetrangle
                     {
                         m_Hud.AddBlock(pl.m_Index - 1, pl.m_Controller, 1, point2, point4, scale, !m_IsAI[index]);
 
-                        start = (int)((point2.X - gameArea.X) / (float)_CELL_SIZE);
-                        start += (int)((point2.Y - gameArea.Y) / (float)_CELL_SIZE) * maxLength;
+                        start = (int)((point2.X - gameArea.X) / _CELL_SIZE);
+                        start += (int)((point2.Y - gameArea.Y) / _CELL_SIZE) * maxLength;
                         didComplete = true;
                     }
                 }
@@ -530,8 +530,8 @@ namespace Tetrangle
                     {
                         m_Hud.AddBlock(pl.m_Index - 1, pl.m_Controller, 1, point, point3, scale, !m_IsAI[index]);
 
-                        start = (int)((point.X - gameArea.X) / (float)_CELL_SIZE);
-                        start += (int)((point.Y - gameArea.Y) / (float)_CELL_SIZE) * maxLength;
+                        start = (int)((point.X - gameArea.X) / _CELL_SIZE);
+                        start += (int)((point.Y - gameArea.Y) / _CELL_SIZE) * maxLength;
                         didComplete = true;
                     }
                 }
@@ -569,8 +569,8 @@ namespace Tetrangle
                     {
                         m_Hud.AddBlock(pl.m_Index - 1, pl.m_Controller, 1, point3, point, scale, !m_IsAI[index]);
 
-                        start = (int)((point3.X - gameArea.X) / (float)_CELL_SIZE);
-                        start += (int)((point3.Y - gameArea.Y) / (float)_CELL_SIZE) * maxLength;
+                        start = (int)((point3.X - gameArea.X) / _CELL_SIZE);
+                        start += (int)((point3.Y - gameArea.Y) / _CELL_SIZE) * maxLength;
                         didComplete = true;
                     }
                 }
@@ -580,8 +580,8 @@ namespace Tetrangle
                     {
                         m_Hud.AddBlock(pl.m_Index - 1, pl.m_Controller, 1, point4, point2, scale, !m_IsAI[index]);
 
-                        start = (int)((point4.X - gameArea.X) / (float)_CELL_SIZE);
-                        start += (int)((point4.Y - gameArea.Y) / (float)_CELL_SIZE) * maxLength;
+                        start = (int)((point4.X - gameArea.X) / _CELL_SIZE);
+                        start += (int)((point4.Y - gameArea.Y) / _CELL_SIZE) * maxLength;
                         didComplete = true;
                     }
                 }
@@ -615,8 +615,8 @@ namespace Tetrangle
                     {
                         m_Hud.AddBlock(pl.m_Index - 1, pl.m_Controller, 1, point2, point4, scale, !m_IsAI[index]);
 
-                        start = (int)((point2.X - gameArea.X) / (float)_CELL_SIZE);
-                        start += (int)((point2.Y - gameArea.Y) / (float)_CELL_SIZE) * maxLength;
+                        start = (int)((point2.X - gameArea.X) / _CELL_SIZE);
+                        start += (int)((point2.Y - gameArea.Y) / _CELL_SIZE) * maxLength;
                         didComplete = true;
                     }
                 }
@@ -626,8 +626,8 @@ namespace Tetrangle
                     {
                         m_Hud.AddBlock(pl.m_Index - 1, pl.m_Controller, 1, point, point3, scale, !m_IsAI[index]);
 
-                        start = (int)((point.X - gameArea.X) / (float)_CELL_SIZE);
-                        start += (int)((point.Y - gameArea.Y) / (float)_CELL_SIZE) * maxLength;
+                        start = (int)((point.X - gameArea.X) / _CELL_SIZE);
+                        start += (int)((point.Y - gameArea.Y) / _CELL_SIZE) * maxLength;
                         didComplete = true;
                     }
                 }

@@ -57,19 +57,19 @@ namespace Tetrangle
 
         public int Control(ref int pointer, int otherPointer)
         {
-            if ((((InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.DPadRight) || InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.B)) || InputManager.IsPressed(Keys.Right))))
+            if (InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.DPadRight) || InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.B) || InputManager.IsPressed(Keys.Right))
             {
                 pointer++;
                 if (pointer >= this.m_maxButtons)
                 {
                     pointer = this.m_maxButtons - 1;
                 }
-                if (((pointer + otherPointer) + 1) > this.m_maxButtons)
+                if (pointer + otherPointer + 1 > this.m_maxButtons)
                 {
                     pointer--;
                 }
             }
-            if ((((InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.DPadLeft) || InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.X))  || InputManager.IsPressed(Keys.Left))))
+            if (InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.DPadLeft) || InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.X) || InputManager.IsPressed(Keys.Left))
             {
                 pointer--;
                 if (pointer < 0)
@@ -77,20 +77,20 @@ namespace Tetrangle
                     pointer = 0;
                 }
             }
-            if (((InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.Start) || InputManager.IsPressed(Keys.Enter)) && (this.m_State == States.Time)))
+            if ((InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.Start) || InputManager.IsPressed(Keys.Enter)) && this.m_State == States.Time)
             {
                 GameInfo.TimeLimit = m_Times[m_TimePointer];
                 return this.m_Pointer;
             }
-            else if(((InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.Start)  || InputManager.IsPressed(Keys.Enter))))
+            else if (InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.Start) || InputManager.IsPressed(Keys.Enter))
             {
                 this.m_State++;
             }
-            if ((InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.Y) || InputManager.IsPressed(Keys.Space)))
+            if (InputManager.IsPressed(GameInfo.ActiveControllers[0], Buttons.Y) || InputManager.IsPressed(Keys.Space))
             {
                 if (this.m_State == States.Humans)
                 {
-                    return 0x63;
+                    return 99;
                 }
                 pointer = 0;
                 this.m_State--;

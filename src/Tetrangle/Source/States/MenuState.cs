@@ -183,8 +183,7 @@ namespace Tetrangle
                     GameInfo.SetNumberOfPlayers(2, 0);
                     GameInfo.ActiveControllers.Add(PlayerIndex.One);
                     manager.ChangeState(GameStates.Tutorial);
-                    GameState tut = manager.GetState(GameStates.Tutorial);
-                    (tut as TutorialState).Initialize();
+                    manager.GetState(GameStates.Tutorial).Initialize();
                     state = States.Title;
                     m_DoDraw = true;
                     m_Timer = 0;
@@ -276,8 +275,7 @@ namespace Tetrangle
 
             GameInfo.ResetGame();
             manager.ChangeState(GameStates.Play);
-            GameState g = manager.GetState(GameStates.Play);
-            (g as PlayState).Initialize();
+            manager.GetState(GameStates.Play).Initialize();
 
             state = States.Title;
             m_DoDraw = true;
