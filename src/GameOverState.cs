@@ -26,7 +26,7 @@ namespace Tetrangle
             this.m_Pointer = 0;
 
             this.viewportRect = new Rectangle(0, 0, graphics.GraphicsDevice.Viewport.Width, graphics.GraphicsDevice.Viewport.Height);
-            this.gameArea = new Rectangle(viewportRect.X, viewportRect.Y, viewportRect.Width - 400, viewportRect.Height);
+            this.gameArea = new Rectangle(viewportRect.X, viewportRect.Y, viewportRect.Width - ProgressRegion._MAX_WIDTH, viewportRect.Height);
 
             this.m_font = TextureManager.m_LargeFont;
 

@@ -114,7 +114,7 @@ namespace Tetrangle
             else if (m_ProgressRegions[player].m_Blocks[lastblockindex].m_TexRect.Width +
                 m_ProgressRegions[player].m_Blocks[lastblockindex].m_TexRect.Height > 450)
             {
-                vibration = m_DefScale;
+                vibration = 0.75f;
             }
             else if (m_ProgressRegions[player].m_Blocks[lastblockindex].m_TexRect.Width +
                 m_ProgressRegions[player].m_Blocks[lastblockindex].m_TexRect.Height > 300)
@@ -122,7 +122,7 @@ namespace Tetrangle
                 vibration = 0.65f;
             }
             else if (m_ProgressRegions[player].m_Blocks[lastblockindex].m_TexRect.Width +
-               m_ProgressRegions[player].m_Blocks[lastblockindex].m_TexRect.Height > _TOP_BONUS)
+               m_ProgressRegions[player].m_Blocks[lastblockindex].m_TexRect.Height > 100)
             {
                 vibration = 0.55f;
             }

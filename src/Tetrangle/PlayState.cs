@@ -84,7 +84,7 @@ namespace Tetrangle
             }
 
             viewportRect = Game1.ViewportRect;
-            gameArea = new Rectangle(viewportRect.X, viewportRect.Y, viewportRect.Width - 400, viewportRect.Height);
+            gameArea = new Rectangle(viewportRect.X, viewportRect.Y, viewportRect.Width - ProgressRegion._MAX_WIDTH, viewportRect.Height);
             ProgressRegion.m_Bottom = gameArea.Height + gameArea.Y;
 
             m_Points.Clear();

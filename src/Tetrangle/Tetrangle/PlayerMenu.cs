@@ -31,7 +31,7 @@ namespace Tetrangle
             this.m_State = States.Humans;
 
 
-            m_Times = new[] { 30, 60, 90, 120 };
+            m_Times = new[] { GameInfo._TIME1, GameInfo._TIME2, GameInfo._TIME3, GameInfo._TIME4 };
 
             m_Time = "Time Limit";
             m_Player = "Players";

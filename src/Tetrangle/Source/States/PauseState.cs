@@ -174,7 +174,7 @@ namespace Tetrangle
 
             int grey = 0;
             spriteBatch.Draw(TextureManager.m_White,
-                new Rectangle(0, 0, 1280, 720),
+                new Rectangle(0, 0, Game1._SCREEN_WIDTH, Game1._SCREEN_HEIGHT),
                 new Color(grey, grey, grey, m_alpha));
 
             if (!m_entering)
