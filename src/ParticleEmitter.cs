@@ -110,6 +110,7 @@ namespace Tetrangle
                 if (_alphaDecCounter >= 1)
                 {
                     _colour.A -= 1;
+                    _alphaDecCounter -= 1;
                 }
                 _position += _velocity * delta;
                 _scale -= _shrinkRate;

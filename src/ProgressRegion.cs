@@ -70,6 +70,8 @@ namespace Tetrangle
         {
             m_Owner = owner;
             m_Blocks = new List<HudObject>();
+            m_Bound = new Rectangle((int)pos.X, (int)pos.Y, _MAX_WIDTH / _numOfPlayers,
+                      Game1.ViewportRect.Height);
             
             m_BlockScale = blockScale;
 
@@ -104,7 +106,7 @@ namespace Tetrangle
             int i = -1; // so index out of exception
             bool isBottom = false;
 
-            for (i = m_Blocks.Count - 1; i > 0; i--)
+            for (i = m_Blocks.Count - 1; i >= 0; i--)
             {
                 // Check if collided with bottom (any m_IsDead == true)
                 if (m_Blocks[i].m_IsDead)

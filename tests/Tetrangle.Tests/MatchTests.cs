@@ -223,5 +223,22 @@ namespace Tetrangle.Tests
                 Assert.Equal(new[] { volume + HudManager._TOP_BONUS, 0 }, GameDriver.Get<int[]>(over, "m_Scores"));
             });
         }
+
+        [Fact]
+        public void AFirstBlockThatLandsAboveTheTopEndsTheGame()
+        {
+            GameDriver.Play(d =>
+            {
+                PlayState play = d.StartMatch(2, 0);
+
+                // a cut of 100 x 500 px while the big power-up scales blocks by 1.5
+                HudManager.GetInstance().ScaleBlock(0, 1.5f, 5);
+                HudManager.GetInstance().AddBlock(0, PlayerIndex.One, 1, Vector2.Zero, new Vector2(100, 500), 1.5f, false);
+                d.RunUntil(() => Blocks(0)[0].m_IsDead);
+
+                Assert.True(Blocks(0)[0].m_TexRect.Top < 0);
+                Assert.True(GameDriver.Get<bool>(play, "m_GameOver"));
+            });
+        }
     }
 }
